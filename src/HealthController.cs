@@ -11,6 +11,7 @@ using Torrimex.Cip.RemotingInterfaces;
 
 // Helper types
 using iController = Torrimex.Cip.RemotingInterfaces.IController;
+using TraceFilter = Torrimex.LoggingUtils.TraceFilter;
 
 namespace Torrimex.Health
 {
